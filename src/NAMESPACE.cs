@@ -1,0 +1,12 @@
+namespace RaltaLia.Instruments.LVGraph
+{
+    /// <summary>
+    /// This class declares no members apart from an empty public constructor.
+    /// </summary>
+    public class NAMESPACE
+    {
+        public NAMESPACE()
+        {
+        }
+    }
+}
