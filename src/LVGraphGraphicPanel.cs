@@ -364,7 +364,7 @@ namespace RaltaLia.Instruments.LVGraph
 					UpdateUnits();
 					LVThreadSafe.Refresh(this);					
 					break;
-				case (int)LVGraphSettings.Setting.Type:
+				case (int)LVGraphSettings.Setting.GraphType:
 					// Exactly one grid is drawn for each graph type, and every trace is moved onto
 					// the matching pair of linear or log axes. The axes are then rescaled because
 					// the log limits differ.
@@ -446,19 +446,19 @@ namespace RaltaLia.Instruments.LVGraph
 					UpdateAxisLimit();
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.Orientation:
+				case (int)LVGraphSettings.Setting.Scale:
 					UpdateAxisLimit();
 					UpdateUnits();
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.DisplayMode:
+				case (int)LVGraphSettings.Setting.Display:
 					LVGraphSettings.Display displaymode = (LVGraphSettings.Display)((LVSetting)sender).Value;
 					for (int i = 0; i < this.traces.Length; ++i)
 					{
 						// CurvesAndDots turns both lines and points on. Curves turns on lines
-						// only, and PointsOnly turns on points only.
+						// only, and Dots turns on points only.
 						this.traces[i].ShowCurves = (displaymode == LVGraphSettings.Display.Curves || displaymode == LVGraphSettings.Display.CurvesAndDots);
-						this.traces[i].ShowPoints = (displaymode == LVGraphSettings.Display.PointsOnly || displaymode == LVGraphSettings.Display.CurvesAndDots);
+						this.traces[i].ShowPoints = (displaymode == LVGraphSettings.Display.Dots || displaymode == LVGraphSettings.Display.CurvesAndDots);
 					}
 					LVThreadSafe.Refresh(this);
 					break;
@@ -506,10 +506,10 @@ namespace RaltaLia.Instruments.LVGraph
 					this.traces[2].DotColor = (Color)((LVSetting)sender).Value;
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.InvertXAxis:
+				case (int)LVGraphSettings.Setting.XInversion:
 					// The value is read back from the settings rather than from sender. Both refer
-					// to the same InvertXAxis setting here.
-					if ((OnOffEnumFullText)lvsettings[LVGraphSettings.Setting.InvertXAxis].Value == OnOffEnumFullText.Off)
+					// to the same XInversion setting here.
+					if ((OnOffEnumFullText)lvsettings[LVGraphSettings.Setting.XInversion].Value == OnOffEnumFullText.Off)
 					{
 						InvertGraphX(false);
 					}
@@ -519,7 +519,7 @@ namespace RaltaLia.Instruments.LVGraph
 					}
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.HAxisMode:
+				case (int)LVGraphSettings.Setting.XScale:
 					// Only the mode flag is stored here. UpdateAxisLimit then reads the manual
 					// min, max and spacing from the settings when needed.
 					this.xAxisAuto = ((AutoManualEnum)((LVSetting)sender).Value == AutoManualEnum.Auto);
@@ -528,32 +528,32 @@ namespace RaltaLia.Instruments.LVGraph
 					break;
 				// Manual limits take effect through UpdateAxisLimit. When the axis is in auto mode
 				// they are ignored.
-				case (int)LVGraphSettings.Setting.HMinValue:
+				case (int)LVGraphSettings.Setting.XScaleMin:
 					this.UpdateAxisLimit();
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.HMaxValue:
+				case (int)LVGraphSettings.Setting.XScaleMax:
 					this.UpdateAxisLimit();
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.HSpacingValue:
+				case (int)LVGraphSettings.Setting.XInterval:
 					this.UpdateAxisLimit();
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.VAxisMode:
+				case (int)LVGraphSettings.Setting.YScale:
 					this.yAxisAuto = ((AutoManualEnum)((LVSetting)sender).Value == AutoManualEnum.Auto);
 					this.UpdateAxisLimit();
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.VMinValue:
+				case (int)LVGraphSettings.Setting.YScaleMin:
 					this.UpdateAxisLimit();
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.VMaxValue:
+				case (int)LVGraphSettings.Setting.YScaleMax:
 					this.UpdateAxisLimit();
 					LVThreadSafe.Refresh(this);
 					break;
-				case (int)LVGraphSettings.Setting.VSpacingValue:
+				case (int)LVGraphSettings.Setting.YInterval:
 					this.UpdateAxisLimit();
 					LVThreadSafe.Refresh(this);
 					break;
@@ -588,9 +588,9 @@ namespace RaltaLia.Instruments.LVGraph
 			lvsettings[LVGraphSettings.Setting.YAxis1].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.YAxis2].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.YAxis3].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.Type].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.Orientation].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.DisplayMode].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.GraphType].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.Scale].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.Display].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.TextsColor].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.BackgroundColor].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.FrameColor].SettingChanged += new EventHandler(OnSettingsChanged);
@@ -598,15 +598,15 @@ namespace RaltaLia.Instruments.LVGraph
 			lvsettings[LVGraphSettings.Setting.Trace1Color].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.Trace2Color].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.Trace3Color].SettingChanged += new System.EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.InvertXAxis].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.HAxisMode].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.HMinValue].SettingChanged += new System.EventHandler(this.OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.HMaxValue].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.HSpacingValue].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.VAxisMode].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.VMinValue].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.VMaxValue].SettingChanged += new EventHandler(OnSettingsChanged);
-			lvsettings[LVGraphSettings.Setting.VSpacingValue].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.XInversion].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.XScale].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.XScaleMin].SettingChanged += new System.EventHandler(this.OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.XScaleMax].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.XInterval].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.YScale].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.YScaleMin].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.YScaleMax].SettingChanged += new EventHandler(OnSettingsChanged);
+			lvsettings[LVGraphSettings.Setting.YInterval].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.GraphTitle].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.XAxisTitle].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.YAxisTitle].SettingChanged += new EventHandler(OnSettingsChanged);
@@ -894,19 +894,19 @@ namespace RaltaLia.Instruments.LVGraph
 			LVGraphSettings lvsettings = (LVGraphSettings)module.Settings;
 			PointF ptMin;
 			PointF ptMax;
-			// Orientation values 0, 1 and 2 scale the axes to trace 1, 2 or 3 alone. Any other
+			// Scale values 0, 1 and 2 scale the axes to trace 1, 2 or 3 alone. Any other
 			// value scales them to the combined extent of all three traces.
-			if ((int)(lvsettings[LVGraphSettings.Setting.Orientation].Value) == 0)
+			if ((int)(lvsettings[LVGraphSettings.Setting.Scale].Value) == 0)
 			{
 				ptMax = GetTraceMax(this.traces[0]);
 				ptMin = GetTraceMin(this.traces[0]);
 			}
-			else if ((int)(lvsettings[LVGraphSettings.Setting.Orientation].Value) == 1)
+			else if ((int)(lvsettings[LVGraphSettings.Setting.Scale].Value) == 1)
 			{
 				ptMax = GetTraceMax(this.traces[1]);
 				ptMin = GetTraceMin(this.traces[1]);
 			}
-			else if ((int)(lvsettings[LVGraphSettings.Setting.Orientation].Value) == 2)
+			else if ((int)(lvsettings[LVGraphSettings.Setting.Scale].Value) == 2)
 			{
 				ptMax = GetTraceMax(this.traces[2]);
 				ptMin = GetTraceMin(this.traces[2]);
@@ -956,10 +956,10 @@ namespace RaltaLia.Instruments.LVGraph
 		{
 			LVModule module = LVGraph.GetApp().Module;
 			LVGraphSettings lvsettings = (LVGraphSettings)module.Settings;
-			int orientation = (int)lvsettings[LVGraphSettings.Setting.Orientation].Value;
+			int orientation = (int)lvsettings[LVGraphSettings.Setting.Scale].Value;
 			
 			int indexY = 0;
-			// The vertical units follow the trace chosen by Orientation. Any value other than 0 or
+			// The vertical units follow the trace chosen by Scale. Any value other than 0 or
 			// 1 takes Y3's column, including the combined setting.
 			if (orientation == 0)
 			{
@@ -1061,9 +1061,9 @@ namespace RaltaLia.Instruments.LVGraph
 			{
 				// In manual mode the limits come straight from the settings, and the log axis
 				// follows the manual Max.
-				this.graphicHAxis.Max = (float)lvsettings[LVGraphSettings.Setting.HMaxValue].Value;
-				this.graphicHAxis.Min = (float)lvsettings[LVGraphSettings.Setting.HMinValue].Value;
-				this.graphicHAxis.Spacing = (float)lvsettings[LVGraphSettings.Setting.HSpacingValue].Value;
+				this.graphicHAxis.Max = (float)lvsettings[LVGraphSettings.Setting.XScaleMax].Value;
+				this.graphicHAxis.Min = (float)lvsettings[LVGraphSettings.Setting.XScaleMin].Value;
+				this.graphicHAxis.Spacing = (float)lvsettings[LVGraphSettings.Setting.XInterval].Value;
 				this.graphicHLogAxis.Max = ((int)System.Math.Log10(this.graphicHAxis.Max)) + 1;
 				this.graphicHLogAxis.Min = 0;
 			}
@@ -1092,9 +1092,9 @@ namespace RaltaLia.Instruments.LVGraph
 			}
 			else
 			{
-				this.graphicVAxis.Max = (float)lvsettings[LVGraphSettings.Setting.VMaxValue].Value;
-				this.graphicVAxis.Min = (float)lvsettings[LVGraphSettings.Setting.VMinValue].Value;
-				this.graphicVAxis.Spacing = (float)lvsettings[LVGraphSettings.Setting.VSpacingValue].Value;
+				this.graphicVAxis.Max = (float)lvsettings[LVGraphSettings.Setting.YScaleMax].Value;
+				this.graphicVAxis.Min = (float)lvsettings[LVGraphSettings.Setting.YScaleMin].Value;
+				this.graphicVAxis.Spacing = (float)lvsettings[LVGraphSettings.Setting.YInterval].Value;
 				this.graphicVLogAxis.Max = ((int)System.Math.Log10(this.graphicVAxis.Max)) + 1;
 				this.graphicVLogAxis.Min = 0;
 			}

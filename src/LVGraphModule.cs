@@ -38,7 +38,7 @@ namespace RaltaLia.Instruments.LVGraph
 		{
 			// The graph window is created under the parent handle given to the constructor; this
 			// always returns 0.
-			Controls.Add(new LVGraphModuleForm(mParentWindow));
+			Controls.Add(moduleForm = new LVGraphModuleForm(mParentWindow));
 			return 0;
 		}
 		/// <summary>

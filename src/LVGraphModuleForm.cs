@@ -545,6 +545,7 @@ namespace RaltaLia.Instruments.LVGraph
 			this.Text = "Graph";
 			this.languageProvider.SetTranslationID(this, "LKEY_155");
 			this.Load += new System.EventHandler(this.OnLoad);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.OnClosing);
 			this.lvToolStrip.ResumeLayout(false);
 			this.lvToolStrip.PerformLayout();
 			this.ResumeLayout(false);

@@ -174,9 +174,9 @@ namespace RaltaLia.Instruments.LVGraph
                     break;
 
                 case 4:
-                    // Every graph type except YvsX and LogLin forces setting 15 to Auto and locks
+                    // Every graph type except LinLin and LogLin forces setting 15 to Auto and locks
                     // it.
-                    if ((((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.YvsX) && (((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LogLin))
+                    if ((((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LinLin) && (((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LogLin))
                     {
                         settings[15].Value = AutoManualEnum.Auto;
                         LVSetting setting6 = settings[15];
@@ -187,9 +187,9 @@ namespace RaltaLia.Instruments.LVGraph
                         LVSetting setting7 = settings[15];
                         base.SetSettingReadOnly(false, setting7.Name, setting7.Category);
                     }
-                    // Every graph type except YvsX and LinLog forces setting 19 to Auto and locks
-                    // it. Only YvsX leaves both settings editable.
-                    if ((((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.YvsX) && (((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LinLog))
+                    // Every graph type except LinLin and LinLog forces setting 19 to Auto and locks
+                    // it. Only LinLin leaves both settings editable.
+                    if ((((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LinLin) && (((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LinLog))
                     {
                         settings[19].Value = AutoManualEnum.Auto;
                         LVSetting setting8 = settings[19];
