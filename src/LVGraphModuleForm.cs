@@ -617,6 +617,7 @@ namespace RaltaLia.Instruments.LVGraph
 						System.Windows.Forms.PrintDialog printDialog = new PrintDialog();
 
 						printDialog.Document = this.printDocument;
+						printDocument.PrintController = new StandardPrintController();
 						if(printDialog.ShowDialog() == DialogResult.OK)
 						{
 							printDocument.Print();
@@ -628,6 +629,7 @@ namespace RaltaLia.Instruments.LVGraph
 					{
 						PrintPreviewDialog printPreview = new PrintPreviewDialog();
 
+						printDocument.PrintController = new StandardPrintController();
 						printPreview.Document = this.printDocument;
 						printPreview.PrintPreviewControl.Columns = 1;
 						printPreview.PrintPreviewControl.Rows = 1;
@@ -758,8 +760,8 @@ namespace RaltaLia.Instruments.LVGraph
 			{
 				rect = new RectangleF(e.MarginBounds.Left + pb.HardMarginLeft, 
 					e.MarginBounds.Top + pb.HardMarginTop, 
-					e.Graphics.VisibleClipBounds.Width - (2 * pb.HardMarginLeft), 
-					e.Graphics.VisibleClipBounds.Height - pb.HardMarginTop);
+					e.MarginBounds.Width - (2 * pb.HardMarginLeft), 
+					e.MarginBounds.Height - pb.HardMarginTop);
 			}
 
 			string banner = "A";

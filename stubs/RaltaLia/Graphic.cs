@@ -136,18 +136,24 @@ namespace RaltaLia.Windows.Forms
 		}
 
 		/// <summary>
-		/// Draws the panel from the origin, sized to the visible clip (the control's size when
-		/// the clip gives none).
+		/// Draws the panel from the origin, sized to the clip (the control's size when there is
+		/// none), through a bitmap: Mono's printer graphics misplace text.
 		/// </summary>
 		public void Print(Graphics g)
 		{
-			RectangleF clip = g.VisibleClipBounds;
+			RectangleF clip = g.ClipBounds;
 			Size size = ClientSize;
 			if (clip.Right >= 1 && clip.Bottom >= 1 && clip.Right < 100000 && clip.Bottom < 100000)
 			{
 				size = new Size((int)clip.Right, (int)clip.Bottom);
 			}
-			Render(g, size);
+			using (Bitmap page = new Bitmap(Math.Max(size.Width, 1) * 2, Math.Max(size.Height, 1) * 2))
+			using (Graphics pageGraphics = Graphics.FromImage(page))
+			{
+				pageGraphics.ScaleTransform(2, 2);
+				Render(pageGraphics, size);
+				g.DrawImage(page, 0, 0, size.Width, size.Height);
+			}
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
