@@ -392,6 +392,8 @@ namespace RaltaLia.Windows.Forms
 		public LVSettingsPanel()
 		{
 			propertyGrid.Dock = DockStyle.Fill;
+			// Mono's grid files the rows of a category under a row named like it: no categories.
+			propertyGrid.PropertySort = PropertySort.Alphabetical;
 			Controls.Add(propertyGrid);
 		}
 

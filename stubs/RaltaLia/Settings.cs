@@ -74,7 +74,6 @@ namespace RaltaLia
 		private string mName;
 		private string mCategory;
 		private string mDescription;
-		private Type mType;
 		private LVSettingCategory[] mCategories;
 		private IValidater[] mValidaters;
 
@@ -105,7 +104,6 @@ namespace RaltaLia
 			mName = nameKey;
 			mCategory = categoryKey;
 			mDescription = descriptionKey;
-			mType = type;
 			mCategories = categories;
 			mValidaters = validaters;
 		}
@@ -164,11 +162,6 @@ namespace RaltaLia
 		internal string Description
 		{
 			get { return mDescription; }
-		}
-
-		internal Type Type
-		{
-			get { return mType; }
 		}
 
 		internal bool IsIn(LVSettingCategory category)
@@ -439,7 +432,7 @@ namespace RaltaLia.Windows.GuiComponents
 
 			public override Type PropertyType
 			{
-				get { return Setting is LVComboBoxSetting ? typeof(object) : Setting.Type; }
+				get { return Setting.Value.GetType(); }
 			}
 
 			public override bool CanResetValue(object component)

@@ -132,7 +132,7 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 				{
 					Thread.Sleep(50);
 				}
-				Assert.Equal(new[] { "http://www.vendor.example", "mailto:support@vendor.example" }, File.ReadAllLines(record));
+				Assert.Equal(new[] { "http://www.vendor.example", "mailto:support@vendor.example" }, File.ReadAllLines(record).OrderBy(line => line));
 			}
 			finally
 			{

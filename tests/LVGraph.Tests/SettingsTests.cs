@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Reflection;
+using RaltaLia.Windows.Forms;
 using System.Windows.Forms;
 using RaltaLia.Windows.GuiComponents;
 using Xunit;
@@ -17,6 +19,42 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			return bag.GetProperties()["Setting" + (int)setting];
 		}
 
+		/// <summary>
+		/// Edits the row in the grid as a user does, with the text typed or picked.
+		/// </summary>
+		private static void Edit(Setting setting, string text)
+		{
+			PropertyGrid grid = GraphApp.Field<PropertyGrid>(GraphApp.App.Module.SettingsPanel, "propertyGrid");
+			GraphApp.Run(() =>
+			{
+				GridItem root = grid.SelectedGridItem;
+				while (root.Parent != null)
+				{
+					root = root.Parent;
+				}
+				GridItem row = Find(root, "Setting" + (int)setting);
+				object[] arguments = { text, null };
+				row.GetType().GetMethod("SetValue", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(row, arguments);
+			});
+		}
+
+		private static GridItem Find(GridItem item, string name)
+		{
+			if (item.PropertyDescriptor != null && item.PropertyDescriptor.Name == name)
+			{
+				return item;
+			}
+			foreach (GridItem child in item.GridItems)
+			{
+				GridItem found = Find(child, name);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
 		[Fact]
 		public void GridShowsTheGraphSettingsUnderTheirTranslatedNamesAndChoices()
 		{
@@ -24,8 +62,11 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			PropertyDescriptor row = Row(Setting.GraphType);
 			Assert.Equal(strings.GetString("LKEY_110"), row.DisplayName);
 			Assert.Equal(strings.GetString("LKEY_146"), row.Converter.ConvertToString(LVGraphSettings.GraphType.LinLog));
-			row.SetValue(null, row.Converter.ConvertFromString(strings.GetString("LKEY_147")));
+			Edit(Setting.GraphType, strings.GetString("LKEY_147"));
 			Assert.Equal(LVGraphSettings.GraphType.LogLin, GraphApp.Settings[Setting.GraphType].Value);
+			Edit(Setting.XInversion, "On");
+			Assert.True(GraphApp.Field<LVGraphicAxis>(GraphApp.Form.GraphGraphicPanel, "graphicHAxis").Invert);
+			Edit(Setting.XInversion, "Off");
 			GraphApp.Set(Setting.GraphType, LVGraphSettings.GraphType.LinLin);
 			Assert.Null(Row(Setting.GraphTitle));
 		}
@@ -59,6 +100,13 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 		public void ValuesThatTheirValidatersRefuseAreNotTaken()
 		{
 			LVSetting min = GraphApp.Settings[Setting.XScaleMin];
+			GraphApp.Set(Setting.XScale, AutoManualEnum.Manual);
+			Edit(Setting.XScaleMin, "abc");
+			Assert.Equal(0f, min.Value);
+			Edit(Setting.XScaleMin, "-1.5");
+			Assert.Equal(-1.5f, min.Value);
+			GraphApp.Set(Setting.XScaleMin, 0f);
+			GraphApp.Set(Setting.XScale, AutoManualEnum.Auto);
 			GraphApp.Run(() => { min.Value = "abc"; });
 			Assert.Equal(0f, min.Value);
 			GraphApp.Run(() => { min.Value = 2.5; });
