@@ -617,6 +617,8 @@ namespace RaltaLia.Instruments.LVGraph
 						System.Windows.Forms.PrintDialog printDialog = new PrintDialog();
 
 						printDialog.Document = this.printDocument;
+						// Under Mono the dialog and the preview leave their controllers on the
+						// document, so each job starts from a plain one.
 						printDocument.PrintController = new StandardPrintController();
 						if(printDialog.ShowDialog() == DialogResult.OK)
 						{
@@ -758,6 +760,7 @@ namespace RaltaLia.Instruments.LVGraph
 			}
 			else
 			{
+				// Mono's printer graphics report an empty visible clip: the margins size the page.
 				rect = new RectangleF(e.MarginBounds.Left + pb.HardMarginLeft, 
 					e.MarginBounds.Top + pb.HardMarginTop, 
 					e.MarginBounds.Width - (2 * pb.HardMarginLeft), 
