@@ -121,7 +121,7 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			Directory.CreateDirectory(folder);
 			string record = Path.Combine(folder, "opened");
 			File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" >> '" + record + "'\n");
-			Mono.Unix.Native.Syscall.chmod(Path.Combine(folder, "xdg-open"), Mono.Unix.Native.FilePermissions.ACCESSPERMS);
+			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(folder, "xdg-open")).WaitForExit();
 			string path = Environment.GetEnvironmentVariable("PATH");
 			Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
 			try
