@@ -105,7 +105,7 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 		}
 
 		[Fact]
-		public void GraphTypeSwitchesGridAndAxesAndDisplayModeSwitchesLinesAndDots()
+		public void GraphTypeDisplayColoursAndInversionSwitchWhatIsDrawn()
 		{
 			GraphApp.Set(Setting.GraphType, LVGraphSettings.GraphType.LogLog);
 			Assert.True(GraphApp.Field<LVGraphicLogGrid>(Panel, "graphicLogGrid").DoDraw);
@@ -127,6 +127,13 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			Assert.True(Trace(1).ShowPoints && Trace(1).ShowCurves);
 			GraphApp.Set(Setting.Display, LVGraphSettings.Display.Curves);
 			Assert.False(Trace(1).ShowPoints);
+
+			GraphApp.Set(Setting.Trace2Color, Color.Green);
+			Assert.Equal(Color.Green, Trace(1).DotColor);
+			GraphApp.Set(Setting.Trace2Color, Color.OrangeRed);
+			GraphApp.Set(Setting.BackgroundColor, Color.Azure);
+			Assert.Equal(Color.Azure, GraphApp.Field<LVGraphicPanel>(Panel, "graphicPanel").MainPanelcolor);
+			GraphApp.Set(Setting.BackgroundColor, Color.Ivory);
 
 			GraphApp.Set(Setting.XInversion, OnOffEnumFullText.On);
 			Assert.True(Axis("graphicHAxis").Invert && GraphApp.Field<LVGraphicLogGrid>(Panel, "graphicLogGrid").InvertX);
