@@ -106,13 +106,7 @@ namespace RaltaLia.Hosting
 		/// </summary>
 		public void Post(Action work)
 		{
-			try
-			{
-				mWork.Add(work);
-			}
-			catch (InvalidOperationException)
-			{
-			}
+			mWork.Add(work);
 		}
 
 		public void SignalClosing()

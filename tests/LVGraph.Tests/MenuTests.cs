@@ -85,7 +85,8 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			});
 			Assert.Equal("Pressure run", GraphApp.Settings[Setting.GraphTitle].Value);
 			Assert.Equal("time", GraphApp.Field<LVGraphicAxis>(GraphApp.Form.GraphGraphicPanel, "graphicHLogAxis").Text);
-			Assert.Equal("p", GraphApp.Field<LVGraphicTitle>(GraphApp.Form.GraphGraphicPanel, "graphicTitle").Text == "Pressure run" ? GraphApp.Settings[Setting.YAxisTitle].Value : null);
+			Assert.Equal("Pressure run", GraphApp.Field<LVGraphicTitle>(GraphApp.Form.GraphGraphicPanel, "graphicTitle").Text);
+			Assert.Equal("p", GraphApp.Settings[Setting.YAxisTitle].Value);
 
 			ClickThroughDialog<LVGraphOptionsForm>("&Graph...", dialog =>
 			{
