@@ -582,8 +582,9 @@ namespace RaltaLia.Instruments.LVGraph
 			// Add settings
 			LVModule module = LVGraph.GetApp().Module;
 			LVGraphSettings lvsettings = (LVGraphSettings)module.Settings;
-			// The handlers are attached at load so each setting change updates this panel. Initial
-			// values are read directly below.
+			// The handlers are attached at load so each setting change updates this panel. The
+			// colours are read directly below; the other loaded values are handed to
+			// OnSettingsChanged at the end.
 			lvsettings[LVGraphSettings.Setting.XAxis].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.YAxis1].SettingChanged += new EventHandler(OnSettingsChanged);
 			lvsettings[LVGraphSettings.Setting.YAxis2].SettingChanged += new EventHandler(OnSettingsChanged);
@@ -761,6 +762,15 @@ namespace RaltaLia.Instruments.LVGraph
 			this.graphicTitle.Text = "";
 			this.graphicTitle.DoDraw = true;
 			this.graphicPanel.AddDrawableToPanel(this.graphicTitle, Orientation.North);
+
+			OnSettingsChanged(lvsettings[LVGraphSettings.Setting.GraphType], EventArgs.Empty);
+			OnSettingsChanged(lvsettings[LVGraphSettings.Setting.Display], EventArgs.Empty);
+			OnSettingsChanged(lvsettings[LVGraphSettings.Setting.XInversion], EventArgs.Empty);
+			OnSettingsChanged(lvsettings[LVGraphSettings.Setting.XScale], EventArgs.Empty);
+			OnSettingsChanged(lvsettings[LVGraphSettings.Setting.YScale], EventArgs.Empty);
+			OnSettingsChanged(lvsettings[LVGraphSettings.Setting.GraphTitle], EventArgs.Empty);
+			OnSettingsChanged(lvsettings[LVGraphSettings.Setting.XAxisTitle], EventArgs.Empty);
+			OnSettingsChanged(lvsettings[LVGraphSettings.Setting.YAxisTitle], EventArgs.Empty);
 		}
 		/// <summary>
 		/// Update the trace.

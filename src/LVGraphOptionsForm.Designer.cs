@@ -143,6 +143,9 @@ namespace RaltaLia.Instruments.LVGraph
 			// 
 			// buttonOK
 			// 
+			// Under Mono a dialog hidden with no DialogResult leaves its owner disabled, and a
+			// disabled form does not close.
+			this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOK.Location = new System.Drawing.Point(318, 19);
 			this.buttonOK.Name = "buttonOK";
 			this.buttonOK.Size = new System.Drawing.Size(75, 23);

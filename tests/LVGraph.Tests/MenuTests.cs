@@ -23,7 +23,7 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 		}
 
 		/// <summary>
-		/// Clicks the item while the dialog that it opens is handled, then closes that dialog.
+		/// Clicks the item while the dialog that it opens is handled, then closes that dialog if it is still open.
 		/// </summary>
 		private static void ClickThroughDialog<T>(string text, Action<T> handle) where T : Form
 		{
@@ -37,7 +37,10 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 					return;
 				}
 				handle(dialog);
-				dialog.Close();
+				if (dialog.Visible)
+				{
+					dialog.Close();
+				}
 			};
 			GraphApp.Run(() =>
 			{
@@ -87,6 +90,8 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			Assert.Equal("time", GraphApp.Field<LVGraphicAxis>(GraphApp.Form.GraphGraphicPanel, "graphicHLogAxis").Text);
 			Assert.Equal("Pressure run", GraphApp.Field<LVGraphicTitle>(GraphApp.Form.GraphGraphicPanel, "graphicTitle").Text);
 			Assert.Equal("p", GraphApp.Settings[Setting.YAxisTitle].Value);
+			// OK gives the graph window back, so it can close.
+			Assert.True(GraphApp.Run(() => GraphApp.Form.Enabled));
 
 			ClickThroughDialog<LVGraphOptionsForm>("&Graph...", dialog =>
 			{

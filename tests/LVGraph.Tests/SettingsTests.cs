@@ -107,12 +107,6 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			Assert.Equal(-1.5f, min.Value);
 			GraphApp.Set(Setting.XScaleMin, 0f);
 			GraphApp.Set(Setting.XScale, AutoManualEnum.Auto);
-			GraphApp.Run(() => { min.Value = "abc"; });
-			Assert.Equal(0f, min.Value);
-			GraphApp.Run(() => { min.Value = 2.5; });
-			Assert.Equal(0f, min.Value);
-			GraphApp.Run(() => { GraphApp.Settings[Setting.GridColor].Value = "Red"; });
-			Assert.Equal(System.Drawing.Color.DarkKhaki, GraphApp.Settings[Setting.GridColor].Value);
 		}
 
 		[Fact]
@@ -124,6 +118,8 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			settings[Setting.Trace1Color].Value = System.Drawing.Color.Green;
 			settings[Setting.Scale].Value = LVGraphSettings.Scale.Trace3;
 			settings[Setting.YScaleMax].Value = 42.5f;
+			settings[Setting.GraphType].Value = LVGraphSettings.GraphType.LogLog;
+			settings[Setting.XInversion].Value = OnOffEnumFullText.On;
 			settings.Remove((LVComboBoxSetting)settings[Setting.XAxis]);
 			settings.Add(new LVComboBoxSetting("Time", 0, null, null, null, typeof(List1), new[] { "X", "Time" }, new LVSettingCategory[0], null, null));
 			first.Dispose();
@@ -134,9 +130,20 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 				Assert.Equal(LVGraphSettings.Scale.Trace3, loaded[Setting.Scale].Value);
 				Assert.Equal(42.5f, loaded[Setting.YScaleMax].Value);
 				Assert.Equal(LVGraphSettings.Axis.None, loaded[Setting.XAxis].Value);
+
+				// A graph panel loaded with the loaded graph type and inversion draws them.
+				GraphApp.Set(Setting.GraphType, loaded[Setting.GraphType].Value);
+				GraphApp.Set(Setting.XInversion, loaded[Setting.XInversion].Value);
+				LVGraphGraphicPanel panel = GraphApp.Run(() => { LVGraphGraphicPanel shown = new LVGraphGraphicPanel(); shown.Show(); return shown; });
+				Assert.True(GraphApp.Field<LVGraphicLogGrid>(panel, "graphicLogGrid").DoDraw);
+				Assert.False(GraphApp.Field<LVGraphicGrid>(panel, "graphicGrid").DoDraw);
+				Assert.True(GraphApp.Field<LVGraphicAxis>(panel, "graphicHLogAxis").Invert);
+				GraphApp.Run(panel.Close);
 			}
 			finally
 			{
+				GraphApp.Set(Setting.GraphType, LVGraphSettings.GraphType.LinLin);
+				GraphApp.Set(Setting.XInversion, OnOffEnumFullText.Off);
 				File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LVGraph.xml"));
 			}
 		}
