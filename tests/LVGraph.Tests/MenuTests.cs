@@ -23,7 +23,8 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 		}
 
 		/// <summary>
-		/// Clicks the item while the dialog that it opens is handled, then closes that dialog if it is still open.
+		/// Clicks the item while the dialog that it opens is handled, then closes that dialog if it
+		/// is still open.
 		/// </summary>
 		private static void ClickThroughDialog<T>(string text, Action<T> handle) where T : Form
 		{
