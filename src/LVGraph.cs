@@ -91,6 +91,9 @@ namespace RaltaLia.Instruments.LVGraph
             Hashtable tcpChannelProps = new Hashtable();
             tcpChannelProps["name"] = channelName;
             tcpChannelProps["port"] = portNumber;
+            // Only clients on this machine are served, and the objects handed out name it so.
+            tcpChannelProps["rejectRemoteRequests"] = true;
+            tcpChannelProps["machineName"] = "localhost";
             // BinaryServerFormatterSinkProvider pour passer par dessus le max autorisé de recherche d'objet .NET serializable
             BinaryServerFormatterSinkProvider serverFormatter = new BinaryServerFormatterSinkProvider();
             serverFormatter.TypeFilterLevel = System.Runtime.Serialization.Formatters.TypeFilterLevel.Full;
@@ -125,6 +128,8 @@ namespace RaltaLia.Instruments.LVGraph
             {
                 Closing(new LVInstrumentEventArgs(this));
             }
+            // The listeners have been told once: Dispose, which tells them too, finds none left.
+            Closing = null;
             this.Dispose();
         }
     }

@@ -1031,7 +1031,9 @@ namespace RaltaLia.Instruments.LVGraph
 			// Update graph
 			LVModule module = LVGraph.GetApp().Module;
 			LVGraphSettings lvsettings = (LVGraphSettings)module.Settings;
-			if (this.xAxisAuto)
+			// With no point to scale to (an empty trace reports infinities), an auto axis keeps
+			// its limits.
+			if (this.xAxisAuto && ptMin.X <= ptMax.X)
 			{
 				// Auto spacing is the data range divided by SPACING_FACTOR, truncated, and never
 				// less than 1. For example, min 3 and max 250 give 247 / 20 = 12.35, so the
@@ -1067,7 +1069,7 @@ namespace RaltaLia.Instruments.LVGraph
 				this.graphicHLogAxis.Max = ((int)System.Math.Log10(ptMax.X)) + 1;
 				this.graphicHLogAxis.Min = 0;
 			}
-			else
+			else if (!this.xAxisAuto)
 			{
 				// In manual mode the limits come straight from the settings, and the log axis
 				// follows the manual Max.
@@ -1078,7 +1080,7 @@ namespace RaltaLia.Instruments.LVGraph
 				this.graphicHLogAxis.Min = 0;
 			}
 
-			if (this.yAxisAuto)
+			if (this.yAxisAuto && ptMin.Y <= ptMax.Y)
 			{
 				this.graphicVAxis.Spacing = ((int)((ptMax.Y - ptMin.Y)/SPACING_FACTOR) == 0 ? 1 : (int)((ptMax.Y-ptMin.Y)/SPACING_FACTOR));
 				if (ptMax.Y < 0)
@@ -1100,7 +1102,7 @@ namespace RaltaLia.Instruments.LVGraph
 				this.graphicVLogAxis.Max = ((int)System.Math.Log10(ptMax.Y)) + 1;
 				this.graphicVLogAxis.Min = 0;
 			}
-			else
+			else if (!this.yAxisAuto)
 			{
 				this.graphicVAxis.Max = (float)lvsettings[LVGraphSettings.Setting.YScaleMax].Value;
 				this.graphicVAxis.Min = (float)lvsettings[LVGraphSettings.Setting.YScaleMin].Value;
@@ -1122,15 +1124,15 @@ namespace RaltaLia.Instruments.LVGraph
 			// The mixed and log grids are set after the linear Max values have been snapped above.
 			// Their linear-side division counts rely on that, so this block must stay after the
 			// snapping.
-			this.graphicOrLogGrid.HorizontalDivisionNb = ((int)System.Math.Log10(ptMax.Y) + 1);
+			this.graphicOrLogGrid.HorizontalDivisionNb = (int)this.graphicVLogAxis.Max;
 			this.graphicOrLogGrid.VerticalDivisionNb = (int)((this.graphicHAxis.Max - this.graphicHAxis.Min) / this.graphicHAxis.Spacing);
 			this.graphicAbLogGrid.HorizontalDivisionNb = (int)((this.graphicVAxis.Max - this.graphicVAxis.Min) / this.graphicVAxis.Spacing);
-			// The log-side division counts repeat the log10 + 1 rule used for the log axis Max, so
-			// the grid decades line up with the axis.
-			this.graphicAbLogGrid.VerticalDivisionNb = ((int)System.Math.Log10(ptMax.X) + 1);
+			// The log-side division counts are the log axes' Max, auto or manual, so the grid
+			// decades line up with the axis.
+			this.graphicAbLogGrid.VerticalDivisionNb = (int)this.graphicHLogAxis.Max;
 
-			this.graphicLogGrid.HorizontalDivisionNb = ((int)System.Math.Log10(ptMax.Y) + 1);
-			this.graphicLogGrid.VerticalDivisionNb = ((int)System.Math.Log10(ptMax.X) + 1);
+			this.graphicLogGrid.HorizontalDivisionNb = (int)this.graphicVLogAxis.Max;
+			this.graphicLogGrid.VerticalDivisionNb = (int)this.graphicHLogAxis.Max;
 		}
 		/// <summary>
 		/// Update the graph title.

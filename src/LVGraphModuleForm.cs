@@ -624,6 +624,7 @@ namespace RaltaLia.Instruments.LVGraph
 						{
 							printDocument.Print();
 						}						
+						printDialog.Dispose();
 						break;
 					}
 
@@ -649,6 +650,7 @@ namespace RaltaLia.Instruments.LVGraph
 						}
 
 						printPreview.ShowDialog();						
+						printPreview.Dispose();
 										
 						break;
 					}	
@@ -661,6 +663,7 @@ namespace RaltaLia.Instruments.LVGraph
 						printSetupDialog.Document = this.printDocument;
 
 						printSetupDialog.ShowDialog();					
+						printSetupDialog.Dispose();
 						break;
 					}
 
@@ -792,7 +795,8 @@ namespace RaltaLia.Instruments.LVGraph
 
 			// The graph area starts 20 units below the banner and keeps the margin rectangle's
 			// width; the clip keeps the graph drawing off the banner.
-			e.Graphics.Clip = new Region(new RectangleF((int)rect.Left, (float)((int)rect.Top + bannerHeight + 20), (int)graphContentWidth, (int)graphContentHeight));
+			Region clip = new Region(new RectangleF((int)rect.Left, (float)((int)rect.Top + bannerHeight + 20), (int)graphContentWidth, (int)graphContentHeight));
+			e.Graphics.Clip = clip;
 			// Moves the origin so the graph panel can draw from (0,0); the extra 50 shifts it
 			// right of the visible clip's left edge.
 			e.Graphics.TranslateTransform(e.Graphics.VisibleClipBounds.Left + 50, (float)(rect.Top + bannerHeight + 20));
@@ -817,6 +821,12 @@ namespace RaltaLia.Instruments.LVGraph
 			e.Graphics.ResetTransform();
 			e.Graphics.EndContainer(container);
 			e.Graphics.ResetClip();
+			// The page's own GDI objects are released with it.
+			clip.Dispose();
+			imageFont.Dispose();
+			brush.Dispose();
+			fnt.Dispose();
+			stringFormat.Dispose();
 		}
 
 		///<summary>

@@ -63,7 +63,7 @@ namespace RaltaLia.Hosting
 		private const int DefaultPort = 9100;
 		private const int ConnectTimeoutMs = 30000;
 		private const int RetryDelayMs = 50;
-		// After Closing, time left to the graph to finish (it may raise Closing a second time).
+		// After Closing, time left to the graph to finish.
 		private const int ClosingGraceMs = 5000;
 
 		private string mCsvPath;
@@ -146,7 +146,7 @@ namespace RaltaLia.Hosting
 			int signaled = WaitHandle.WaitAny(new WaitHandle[] { mClosing, mQuit, mGraphExited });
 			if (signaled == 0)
 			{
-				// Leave the graph the time to finish its closing, and to raise Closing again.
+				// Leave the graph the time to finish its closing.
 				mGraph.WaitForExit(ClosingGraceMs);
 				if (mGraph.HasExited)
 				{
@@ -175,6 +175,7 @@ namespace RaltaLia.Hosting
 			props["name"] = "LVGraphHost.Channel";
 			props["port"] = 0;
 			props["machineName"] = "localhost";
+			props["rejectRemoteRequests"] = true;
 			BinaryServerFormatterSinkProvider serverFormatter = new BinaryServerFormatterSinkProvider();
 			serverFormatter.TypeFilterLevel = TypeFilterLevel.Full;
 			TcpChannel channel = new TcpChannel(props, new BinaryClientFormatterSinkProvider(), serverFormatter);

@@ -87,6 +87,11 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			Assert.Equal(new float[] { -30, 10, 4 }, new[] { Axis("graphicVAxis").Min, Axis("graphicVAxis").Max, Axis("graphicVAxis").Spacing });
 			GraphApp.Set(Setting.YScale, AutoManualEnum.Auto);
 			Assert.Equal(-21, Axis("graphicVAxis").Min);
+
+			// With no column chosen there is no point to scale to: the axes keep their limits.
+			GraphApp.Set(Setting.YAxis1, NoColumn);
+			Assert.Equal(new float[] { -21, -5, 1 }, new[] { Axis("graphicVAxis").Min, Axis("graphicVAxis").Max, Axis("graphicVAxis").Spacing });
+			Assert.Equal(1, Axis("graphicHAxis").Spacing);
 		}
 
 		[Fact]

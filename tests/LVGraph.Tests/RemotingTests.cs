@@ -2,6 +2,10 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Threading;
 using RaltaLia.AcqInterfaces;
 using RaltaLia.Windows.GuiComponents;
@@ -31,6 +35,14 @@ namespace RaltaLia.Instruments.LVGraph.Tests
 			((IGraphProxy)proxy).AddGraphData(new ArrayList { new ArrayList { "1", "2" }, new ArrayList { "3", "4" } });
 			Assert.Equal(new[] { List1.listOfItems[0], "Depth", "Flow" }, List1.listOfItems);
 			Assert.Equal("Flow", List2.listOfItems[2]);
+
+			// The port serves this machine alone, not its address on the network.
+			IPAddress outside = NetworkInterface.GetAllNetworkInterfaces().SelectMany(n => n.GetIPProperties().UnicastAddresses)
+				.Select(a => a.Address).First(a => a.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
+			using (TcpClient client = new TcpClient())
+			{
+				Assert.Throws<SocketException>(() => client.Connect(outside, GraphApp.Port));
+			}
 		}
 
 		[Fact]
