@@ -15,9 +15,9 @@ using RaltaLia.Instruments.LVGraph.Resources.Translation;
 namespace RaltaLia.Instruments.LVGraph
 {
     /// <summary>
-    /// Settings panel for the "Graph" category. Settings 16–18 follow the auto/manual state of
-    /// setting 15, settings 20–22 follow setting 19, and the graph type in setting 4 can force
-    /// either of those to Auto.
+    /// Settings panel for the "Graph" category. The X scale limits follow the auto/manual state
+    /// of XScale, the Y scale limits follow YScale, and the graph type can force either of those
+    /// to Auto.
     /// </summary>
     public class LVGraphSettingsPanel : LVSettingsPanel, ITranslatableContainer
     {
@@ -41,13 +41,13 @@ namespace RaltaLia.Instruments.LVGraph
             // registers only once.
             LVLanguage.LanguagePropertyProviderHashtable.Add(this, this.languageProvider);
             base.SetLanguage(Thread.CurrentThread.CurrentUICulture.Name);
-            // Only settings 15, 19 and 4 are watched, because they are the only ones that change
-            // the read-only state of other rows.
-            LVSetting setting = settings[15];
+            // Only XScale, YScale and GraphType are watched, because they are the only ones that
+            // change the read-only state of other rows.
+            LVSetting setting = settings[LVGraphSettings.Setting.XScale];
             setting.SettingChanged += new EventHandler(this.OnSettingsChanged);
-            setting = settings[19];
+            setting = settings[LVGraphSettings.Setting.YScale];
             setting.SettingChanged += new EventHandler(this.OnSettingsChanged);
-            setting = settings[4];
+            setting = settings[LVGraphSettings.Setting.GraphType];
             setting.SettingChanged += new EventHandler(this.OnSettingsChanged);
         }
 
@@ -60,25 +60,25 @@ namespace RaltaLia.Instruments.LVGraph
         /// Rebuilds the X, Y1, Y2 and Y3 choice lists from the recorded variable names, then shows
         /// the "Graph" section in the grid.
         /// </summary>
-        public void SetVariableList(ArrayList var)
+        public void SetVariableList(ArrayList variables)
         {
             LVModule module = LVGraph.GetApp().Module;
             LVGraphGraphicPanel graphGraphicPanel = ((LVGraphModuleForm) module.ModuleForm).GraphGraphicPanel;
             LVGraphSettings settings = (LVGraphSettings)module.Settings;
             // Slot 0 is a localized placeholder, so each variable moves up one slot. With 3
-            // variables the array has 4 entries, and var[0] lands at index 1.
-            List1.listOfItems = new string[var.Count + 1];
+            // variables the array has 4 entries, and variables[0] lands at index 1.
+            List1.listOfItems = new string[variables.Count + 1];
             List1.listOfItems[0] = Strings.LKEY_153;
             int index = 0;
-            while (index < var.Count)
+            while (index < variables.Count)
             {
-                List1.listOfItems[index + 1] = (string)var[index];
+                List1.listOfItems[index + 1] = (string)variables[index];
                 index++;
             }
             // Each axis setting is removed and a new one is built over the new list. The new
             // setting is added back at the same id.
             settings.Remove((LVComboBoxSetting)settings[LVGraphSettings.Setting.XAxis]);
-            LVComboBoxSetting setting = new LVComboBoxSetting(List1.listOfItems[0], 0, "LKEY_101", "LKEY_100", "LKEY_102", typeof(List1), List1.listOfItems, new LVSettingCategory[] { new LVSettingCategory("Graph") }, null, null);
+            LVComboBoxSetting setting = new LVComboBoxSetting(List1.listOfItems[0], (int)LVGraphSettings.Setting.XAxis, "LKEY_101", "LKEY_100", "LKEY_102", typeof(List1), List1.listOfItems, new LVSettingCategory[] { new LVSettingCategory("Graph") }, null, null);
             settings.Add(setting);
             // The panel's saved index is restored only if it still fits the new list. Otherwise
             // the new setting keeps its default, which is the placeholder in slot 0.
@@ -87,28 +87,28 @@ namespace RaltaLia.Instruments.LVGraph
                 setting.SetValueFromIndex(graphGraphicPanel.IndexX);
             }
             // All three Y axes share List2, so one list serves Y1, Y2 and Y3.
-            List2.listOfItems = new string[var.Count + 1];
+            List2.listOfItems = new string[variables.Count + 1];
             List2.listOfItems[0] = Strings.LKEY_152;
-            for (index = 0; index < var.Count; index++)
+            for (index = 0; index < variables.Count; index++)
             {
-                List2.listOfItems[index + 1] = (string)var[index];
+                List2.listOfItems[index + 1] = (string)variables[index];
             }
-            settings.Remove((LVComboBoxSetting)settings[1]);
-            setting = new LVComboBoxSetting(List2.listOfItems[0], 1, "LKEY_103", "LKEY_100", "LKEY_104", typeof(List2), List2.listOfItems, new LVSettingCategory[] { new LVSettingCategory("Graph") }, null, null);
+            settings.Remove((LVComboBoxSetting)settings[LVGraphSettings.Setting.YAxis1]);
+            setting = new LVComboBoxSetting(List2.listOfItems[0], (int)LVGraphSettings.Setting.YAxis1, "LKEY_103", "LKEY_100", "LKEY_104", typeof(List2), List2.listOfItems, new LVSettingCategory[] { new LVSettingCategory("Graph") }, null, null);
             settings.Add(setting);
             if (graphGraphicPanel.IndexY1 < List2.listOfItems.GetLength(0))
             {
                 setting.SetValueFromIndex(graphGraphicPanel.IndexY1);
             }
-            settings.Remove((LVComboBoxSetting)settings[2]);
-            setting = new LVComboBoxSetting(List2.listOfItems[0], 2, "LKEY_105", "LKEY_100", "LKEY_106", typeof(List2), List2.listOfItems, new LVSettingCategory[] { new LVSettingCategory("Graph") }, null, null);
+            settings.Remove((LVComboBoxSetting)settings[LVGraphSettings.Setting.YAxis2]);
+            setting = new LVComboBoxSetting(List2.listOfItems[0], (int)LVGraphSettings.Setting.YAxis2, "LKEY_105", "LKEY_100", "LKEY_106", typeof(List2), List2.listOfItems, new LVSettingCategory[] { new LVSettingCategory("Graph") }, null, null);
             settings.Add(setting);
             if (graphGraphicPanel.IndexY2 < List2.listOfItems.GetLength(0))
             {
                 setting.SetValueFromIndex(graphGraphicPanel.IndexY2);
             }
-            settings.Remove((LVComboBoxSetting)settings[3]);
-            setting = new LVComboBoxSetting(List2.listOfItems[0], 3, "LKEY_107", "LKEY_100", "LKEY_108", typeof(List2), List2.listOfItems, new LVSettingCategory[] { new LVSettingCategory("Graph") }, null, null);
+            settings.Remove((LVComboBoxSetting)settings[LVGraphSettings.Setting.YAxis3]);
+            setting = new LVComboBoxSetting(List2.listOfItems[0], (int)LVGraphSettings.Setting.YAxis3, "LKEY_107", "LKEY_100", "LKEY_108", typeof(List2), List2.listOfItems, new LVSettingCategory[] { new LVSettingCategory("Graph") }, null, null);
             settings.Add(setting);
             if (graphGraphicPanel.IndexY3 < List2.listOfItems.GetLength(0))
             {
@@ -130,75 +130,75 @@ namespace RaltaLia.Instruments.LVGraph
             LVSetting setting = (LVSetting) sender;
             switch (setting.Id)
             {
-                case 15:
-                    // Auto locks settings 16–18 and Manual unlocks them.
-                    if ((AutoManualEnum) settings[15].Value == AutoManualEnum.Auto)
+                case (int)LVGraphSettings.Setting.XScale:
+                    // Auto locks the X min, max and interval and Manual unlocks them.
+                    if ((AutoManualEnum) settings[LVGraphSettings.Setting.XScale].Value == AutoManualEnum.Auto)
                     {
-                        LVSetting setting2 = settings[16];
-                        base.SetSettingReadOnly(true, setting2.Name, setting2.Category);
-                        setting2 = settings[17];
-                        base.SetSettingReadOnly(true, setting2.Name, setting2.Category);
-                        setting2 = settings[18];
-                        base.SetSettingReadOnly(true, setting2.Name, setting2.Category);
+                        LVSetting limitSetting = settings[LVGraphSettings.Setting.XScaleMin];
+                        base.SetSettingReadOnly(true, limitSetting.Name, limitSetting.Category);
+                        limitSetting = settings[LVGraphSettings.Setting.XScaleMax];
+                        base.SetSettingReadOnly(true, limitSetting.Name, limitSetting.Category);
+                        limitSetting = settings[LVGraphSettings.Setting.XInterval];
+                        base.SetSettingReadOnly(true, limitSetting.Name, limitSetting.Category);
                     }
                     else
                     {
-                        LVSetting setting3 = settings[16];
-                        base.SetSettingReadOnly(false, setting3.Name, setting3.Category);
-                        setting3 = settings[17];
-                        base.SetSettingReadOnly(false, setting3.Name, setting3.Category);
-                        setting3 = settings[18];
-                        base.SetSettingReadOnly(false, setting3.Name, setting3.Category);
+                        LVSetting limitSetting = settings[LVGraphSettings.Setting.XScaleMin];
+                        base.SetSettingReadOnly(false, limitSetting.Name, limitSetting.Category);
+                        limitSetting = settings[LVGraphSettings.Setting.XScaleMax];
+                        base.SetSettingReadOnly(false, limitSetting.Name, limitSetting.Category);
+                        limitSetting = settings[LVGraphSettings.Setting.XInterval];
+                        base.SetSettingReadOnly(false, limitSetting.Name, limitSetting.Category);
                     }
                     break;
 
-                case 19:
-                    if ((AutoManualEnum) settings[19].Value == AutoManualEnum.Auto)
+                case (int)LVGraphSettings.Setting.YScale:
+                    if ((AutoManualEnum) settings[LVGraphSettings.Setting.YScale].Value == AutoManualEnum.Auto)
                     {
-                        LVSetting setting4 = settings[20];
-                        base.SetSettingReadOnly(true, setting4.Name, setting4.Category);
-                        setting4 = settings[21];
-                        base.SetSettingReadOnly(true, setting4.Name, setting4.Category);
-                        setting4 = settings[22];
-                        base.SetSettingReadOnly(true, setting4.Name, setting4.Category);
+                        LVSetting limitSetting = settings[LVGraphSettings.Setting.YScaleMin];
+                        base.SetSettingReadOnly(true, limitSetting.Name, limitSetting.Category);
+                        limitSetting = settings[LVGraphSettings.Setting.YScaleMax];
+                        base.SetSettingReadOnly(true, limitSetting.Name, limitSetting.Category);
+                        limitSetting = settings[LVGraphSettings.Setting.YInterval];
+                        base.SetSettingReadOnly(true, limitSetting.Name, limitSetting.Category);
                     }
                     else
                     {
-                        LVSetting setting5 = settings[20];
-                        base.SetSettingReadOnly(false, setting5.Name, setting5.Category);
-                        setting5 = settings[21];
-                        base.SetSettingReadOnly(false, setting5.Name, setting5.Category);
-                        setting5 = settings[22];
-                        base.SetSettingReadOnly(false, setting5.Name, setting5.Category);
+                        LVSetting limitSetting = settings[LVGraphSettings.Setting.YScaleMin];
+                        base.SetSettingReadOnly(false, limitSetting.Name, limitSetting.Category);
+                        limitSetting = settings[LVGraphSettings.Setting.YScaleMax];
+                        base.SetSettingReadOnly(false, limitSetting.Name, limitSetting.Category);
+                        limitSetting = settings[LVGraphSettings.Setting.YInterval];
+                        base.SetSettingReadOnly(false, limitSetting.Name, limitSetting.Category);
                     }
                     break;
 
-                case 4:
-                    // Every graph type except LinLin and LogLin forces setting 15 to Auto and locks
+                case (int)LVGraphSettings.Setting.GraphType:
+                    // Every graph type except LinLin and LogLin forces XScale to Auto and locks
                     // it.
-                    if ((((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LinLin) && (((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LogLin))
+                    if ((((LVGraphSettings.GraphType) settings[LVGraphSettings.Setting.GraphType].Value) != LVGraphSettings.GraphType.LinLin) && (((LVGraphSettings.GraphType) settings[LVGraphSettings.Setting.GraphType].Value) != LVGraphSettings.GraphType.LogLin))
                     {
-                        settings[15].Value = AutoManualEnum.Auto;
-                        LVSetting setting6 = settings[15];
-                        base.SetSettingReadOnly(true, setting6.Name, setting6.Category);
+                        settings[LVGraphSettings.Setting.XScale].Value = AutoManualEnum.Auto;
+                        LVSetting scaleSetting = settings[LVGraphSettings.Setting.XScale];
+                        base.SetSettingReadOnly(true, scaleSetting.Name, scaleSetting.Category);
                     }
                     else
                     {
-                        LVSetting setting7 = settings[15];
-                        base.SetSettingReadOnly(false, setting7.Name, setting7.Category);
+                        LVSetting scaleSetting = settings[LVGraphSettings.Setting.XScale];
+                        base.SetSettingReadOnly(false, scaleSetting.Name, scaleSetting.Category);
                     }
-                    // Every graph type except LinLin and LinLog forces setting 19 to Auto and locks
+                    // Every graph type except LinLin and LinLog forces YScale to Auto and locks
                     // it. Only LinLin leaves both settings editable.
-                    if ((((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LinLin) && (((LVGraphSettings.GraphType) settings[4].Value) != LVGraphSettings.GraphType.LinLog))
+                    if ((((LVGraphSettings.GraphType) settings[LVGraphSettings.Setting.GraphType].Value) != LVGraphSettings.GraphType.LinLin) && (((LVGraphSettings.GraphType) settings[LVGraphSettings.Setting.GraphType].Value) != LVGraphSettings.GraphType.LinLog))
                     {
-                        settings[19].Value = AutoManualEnum.Auto;
-                        LVSetting setting8 = settings[19];
-                        base.SetSettingReadOnly(true, setting8.Name, setting8.Category);
+                        settings[LVGraphSettings.Setting.YScale].Value = AutoManualEnum.Auto;
+                        LVSetting scaleSetting = settings[LVGraphSettings.Setting.YScale];
+                        base.SetSettingReadOnly(true, scaleSetting.Name, scaleSetting.Category);
                     }
                     else
                     {
-                        LVSetting setting9 = settings[19];
-                        base.SetSettingReadOnly(false, setting9.Name, setting9.Category);
+                        LVSetting scaleSetting = settings[LVGraphSettings.Setting.YScale];
+                        base.SetSettingReadOnly(false, scaleSetting.Name, scaleSetting.Category);
                     }
                     break;
             }
@@ -225,14 +225,14 @@ namespace RaltaLia.Instruments.LVGraph
             LVGraphSettings settings = (LVGraphSettings) LVGraph.GetApp().Module.Settings;
             // stateActif is true when the setting is Auto. It is passed as-is for each dependent
             // setting.
-            bool stateActif = (AutoManualEnum) settings[15].Value == AutoManualEnum.Auto;
-            LVSetting.SetStateSetting(bag, stateActif, settings[16]);
-            LVSetting.SetStateSetting(bag, stateActif,  settings[17]);
-            LVSetting.SetStateSetting(bag, stateActif,  settings[18]);
-            stateActif = (AutoManualEnum) settings[19].Value == AutoManualEnum.Auto;
-            LVSetting.SetStateSetting(bag, stateActif, settings[20]);
-            LVSetting.SetStateSetting(bag, stateActif, settings[21]);
-            LVSetting.SetStateSetting(bag, stateActif, settings[22]);
+            bool stateActif = (AutoManualEnum) settings[LVGraphSettings.Setting.XScale].Value == AutoManualEnum.Auto;
+            LVSetting.SetStateSetting(bag, stateActif, settings[LVGraphSettings.Setting.XScaleMin]);
+            LVSetting.SetStateSetting(bag, stateActif,  settings[LVGraphSettings.Setting.XScaleMax]);
+            LVSetting.SetStateSetting(bag, stateActif,  settings[LVGraphSettings.Setting.XInterval]);
+            stateActif = (AutoManualEnum) settings[LVGraphSettings.Setting.YScale].Value == AutoManualEnum.Auto;
+            LVSetting.SetStateSetting(bag, stateActif, settings[LVGraphSettings.Setting.YScaleMin]);
+            LVSetting.SetStateSetting(bag, stateActif, settings[LVGraphSettings.Setting.YScaleMax]);
+            LVSetting.SetStateSetting(bag, stateActif, settings[LVGraphSettings.Setting.YInterval]);
         }
 
         private void SetPropertyGridSelectedObject(PropertyBag settingsBag)
