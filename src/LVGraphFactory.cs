@@ -27,7 +27,7 @@ namespace RaltaLia.Instruments.LVGraph
                     break;
                 case "IWindowsFormProxy":
                     Form mainForm = 
-                        ((LVApp)LVGraph.GetApp()).MainForm;
+                        LVGraph.GetApp().MainForm;
                     if (mainForm != null)
                     {
                         toReturn = new LVGraphFormProxy(mainForm);

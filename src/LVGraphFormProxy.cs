@@ -51,7 +51,7 @@ namespace RaltaLia.Instruments.LVGraph
 				if (!mInstrumentIsClosing)
 				{
                     LVLanguage.SetLanguage(language);
-                    ((LVApp)LVGraph.GetApp()).Settings[0].Value = language;
+                    LVGraph.GetApp().Settings[(int)LVGraphAppSettings.Setting.Language].Value = language;
 				}
 			}
 		}

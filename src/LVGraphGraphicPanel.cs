@@ -342,7 +342,7 @@ namespace RaltaLia.Instruments.LVGraph
 					this.indexY1 = ((LVComboBoxSetting)sender).GetIndexFromValue(((LVSetting)sender).Value);
 					// Index 0 means no column, so the trace is hidden. It is still rebuilt, which
 					// clears it.
-					this.traces[0].DoDraw = (this.indexY1 == 0 ? false : true);
+					this.traces[0].DoDraw = this.indexY1 != 0;
 					UpdateTrace(this.traces[0], this.indexX, this.indexY1);
 					UpdateAxisLimit();
 					UpdateUnits();
@@ -350,7 +350,7 @@ namespace RaltaLia.Instruments.LVGraph
 					break;
 				case (int)LVGraphSettings.Setting.YAxis2:
 					this.indexY2 = ((LVComboBoxSetting)sender).GetIndexFromValue(((LVSetting)sender).Value);
-					this.traces[1].DoDraw = (this.indexY2 == 0 ? false : true);
+					this.traces[1].DoDraw = this.indexY2 != 0;
 					UpdateTrace(this.traces[1], this.indexX, this.indexY2);
 					UpdateAxisLimit();
 					UpdateUnits();
@@ -358,7 +358,7 @@ namespace RaltaLia.Instruments.LVGraph
 					break;
 				case (int)LVGraphSettings.Setting.YAxis3:
 					this.indexY3 = ((LVComboBoxSetting)sender).GetIndexFromValue(((LVSetting)sender).Value);
-					this.traces[2].DoDraw = (this.indexY3 == 0 ? false : true);
+					this.traces[2].DoDraw = this.indexY3 != 0;
 					UpdateTrace(this.traces[2], this.indexX, this.indexY3);
 					UpdateAxisLimit();
 					UpdateUnits();
@@ -368,7 +368,7 @@ namespace RaltaLia.Instruments.LVGraph
 					// Exactly one grid is drawn for each graph type, and every trace is moved onto
 					// the matching pair of linear or log axes. The axes are then rescaled because
 					// the log limits differ.
-					if ((LVGraphSettings.GraphType)(int)((LVSetting)sender).Value == LVGraphSettings.GraphType.LinLin)
+					if ((LVGraphSettings.GraphType)((LVSetting)sender).Value == LVGraphSettings.GraphType.LinLin)
 					{
 						this.graphicGrid.DoDraw = true;
 						this.graphicAbLogGrid.DoDraw = false;
@@ -387,7 +387,7 @@ namespace RaltaLia.Instruments.LVGraph
 						this.traces[2].VerticalAxis = this.graphicVAxis;
 					}
 						//Linear - Logarithmic grid
-					else if ((LVGraphSettings.GraphType)(int)((LVSetting)sender).Value == LVGraphSettings.GraphType.LinLog)
+					else if ((LVGraphSettings.GraphType)((LVSetting)sender).Value == LVGraphSettings.GraphType.LinLog)
 					{
 						this.graphicGrid.DoDraw = false;
 						this.graphicAbLogGrid.DoDraw = true;
@@ -406,7 +406,7 @@ namespace RaltaLia.Instruments.LVGraph
 						this.traces[2].VerticalAxis = this.graphicVAxis;
 					}
 						//Logarithmic - linear grid
-					else if ((LVGraphSettings.GraphType)(int)((LVSetting)sender).Value == LVGraphSettings.GraphType.LogLin)
+					else if ((LVGraphSettings.GraphType)((LVSetting)sender).Value == LVGraphSettings.GraphType.LogLin)
 					{
 						this.graphicGrid.DoDraw = false;
 						this.graphicAbLogGrid.DoDraw = false;
@@ -425,7 +425,7 @@ namespace RaltaLia.Instruments.LVGraph
 						this.traces[2].VerticalAxis = this.graphicVLogAxis;
 					}
 						//Logarithmic - logarithmic grid
-					else if ((LVGraphSettings.GraphType)(int)((LVSetting)sender).Value == LVGraphSettings.GraphType.LogLog)
+					else if ((LVGraphSettings.GraphType)((LVSetting)sender).Value == LVGraphSettings.GraphType.LogLog)
 					{
 						this.graphicGrid.DoDraw = false;
 						this.graphicAbLogGrid.DoDraw = false;
@@ -904,19 +904,19 @@ namespace RaltaLia.Instruments.LVGraph
 			LVGraphSettings lvsettings = (LVGraphSettings)module.Settings;
 			PointF ptMin;
 			PointF ptMax;
-			// Scale values 0, 1 and 2 scale the axes to trace 1, 2 or 3 alone. Any other
-			// value scales them to the combined extent of all three traces.
-			if ((int)(lvsettings[LVGraphSettings.Setting.Scale].Value) == 0)
+			// Trace1, Trace2 and Trace3 scale the axes to that trace alone. Any other value
+			// scales them to the combined extent of all three traces.
+			if ((LVGraphSettings.Scale)lvsettings[LVGraphSettings.Setting.Scale].Value == LVGraphSettings.Scale.Trace1)
 			{
 				ptMax = GetTraceMax(this.traces[0]);
 				ptMin = GetTraceMin(this.traces[0]);
 			}
-			else if ((int)(lvsettings[LVGraphSettings.Setting.Scale].Value) == 1)
+			else if ((LVGraphSettings.Scale)lvsettings[LVGraphSettings.Setting.Scale].Value == LVGraphSettings.Scale.Trace2)
 			{
 				ptMax = GetTraceMax(this.traces[1]);
 				ptMin = GetTraceMin(this.traces[1]);
 			}
-			else if ((int)(lvsettings[LVGraphSettings.Setting.Scale].Value) == 2)
+			else if ((LVGraphSettings.Scale)lvsettings[LVGraphSettings.Setting.Scale].Value == LVGraphSettings.Scale.Trace3)
 			{
 				ptMax = GetTraceMax(this.traces[2]);
 				ptMin = GetTraceMin(this.traces[2]);
@@ -966,16 +966,16 @@ namespace RaltaLia.Instruments.LVGraph
 		{
 			LVModule module = LVGraph.GetApp().Module;
 			LVGraphSettings lvsettings = (LVGraphSettings)module.Settings;
-			int orientation = (int)lvsettings[LVGraphSettings.Setting.Scale].Value;
+			LVGraphSettings.Scale scale = (LVGraphSettings.Scale)lvsettings[LVGraphSettings.Setting.Scale].Value;
 			
 			int indexY = 0;
-			// The vertical units follow the trace chosen by Scale. Any value other than 0 or
-			// 1 takes Y3's column, including the combined setting.
-			if (orientation == 0)
+			// The vertical units follow the trace chosen by Scale. Any value other than Trace1
+			// or Trace2 takes Y3's column, including the combined setting.
+			if (scale == LVGraphSettings.Scale.Trace1)
 			{
 				indexY = this.indexY1;
 			}
-			else if (orientation == 1)
+			else if (scale == LVGraphSettings.Scale.Trace2)
 			{
 				indexY = this.indexY2;
 			}
@@ -1113,11 +1113,11 @@ namespace RaltaLia.Instruments.LVGraph
 			// The division count is rounded up, and Max is then moved so the range is a whole
 			// number of spacings. For example, min 0, max 10 and spacing 3 give ceil(3.33) = 4
 			// divisions and a new Max of 12.
-			divisionNb = (int)System.Math.Ceiling((double)((this.graphicVAxis.Max - this.graphicVAxis.Min) / this.graphicVAxis.Spacing));
+			divisionNb = (int)System.Math.Ceiling((this.graphicVAxis.Max - this.graphicVAxis.Min) / this.graphicVAxis.Spacing);
 			this.graphicGrid.HorizontalDivisionNb = divisionNb;
 			this.graphicVAxis.Max = divisionNb * this.graphicVAxis.Spacing + this.graphicVAxis.Min;
 
-			divisionNb = (int)System.Math.Ceiling((double)((this.graphicHAxis.Max - this.graphicHAxis.Min)/this.graphicHAxis.Spacing));
+			divisionNb = (int)System.Math.Ceiling((this.graphicHAxis.Max - this.graphicHAxis.Min)/this.graphicHAxis.Spacing);
 			this.graphicGrid.VerticalDivisionNb = divisionNb;
 			this.graphicHAxis.Max = divisionNb * this.graphicHAxis.Spacing + this.graphicHAxis.Min;
 

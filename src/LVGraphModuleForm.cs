@@ -76,7 +76,7 @@ namespace RaltaLia.Instruments.LVGraph
 		public LVGraphModuleForm(IntPtr hParent) : base()
 		{
 			InitializeComponent();
-			((Hashtable)LVLanguage.LanguagePropertyProviderHashtable).Add(this, languageProvider);
+			LVLanguage.LanguagePropertyProviderHashtable.Add(this, languageProvider);
 
 			mainMenu.EnableItemEvents();
 			// Initialize is overridden here and touches graphGraphicPanel, which is not yet
@@ -292,7 +292,7 @@ namespace RaltaLia.Instruments.LVGraph
 			aboutForm.Title = Strings.LKEY_154;
 			aboutForm.SoftName = Strings.LKEY_155;
 			LVGraphAppSettings settings = 
-				(LVGraphAppSettings)((LVApp)LVGraph.GetApp()).Settings;
+				(LVGraphAppSettings)LVGraph.GetApp().Settings;
 			aboutForm.Version = (string) settings[LVGraphAppSettings.Setting.Version].Value;
 			int fromYear = (int) settings[LVGraphAppSettings.Setting.FromYear].Value;
 			int toYear = (int) settings[LVGraphAppSettings.Setting.ToYear].Value;
@@ -570,9 +570,9 @@ namespace RaltaLia.Instruments.LVGraph
 		private void OnClosing(object sender, CancelEventArgs e)
 		{
 			// Returns activation and focus to the parent application window when this form closes.
-			IntPtr	hwnd = ((LVApp)LVGraph.GetApp()).GetWndParent();
+			IntPtr	hwnd = LVGraph.GetApp().GetWndParent();
 			RaltaLia.Win32.SetActiveWindow((int) hwnd);
-			RaltaLia.Win32.SetFocus((int) ((LVApp) LVGraph.GetApp()).GetWndParent());
+			RaltaLia.Win32.SetFocus((int) LVGraph.GetApp().GetWndParent());
 		}
 
 		/// <summary>
@@ -580,7 +580,7 @@ namespace RaltaLia.Instruments.LVGraph
 		/// </summary>
 		private void OnContextMenuItemClick(object sender, System.EventArgs e)
 		{
-			string id = (string)idProvider.GetId((MenuItem)sender);
+			string id = idProvider.GetId(sender);
 			this.ProcessCommand(id);
 		}
 
@@ -707,11 +707,11 @@ namespace RaltaLia.Instruments.LVGraph
 						break;
 
 					case "RaltaLia.HomePage":
-						((LVApp)LVGraph.GetApp()).OpenBrowser("http://www.vendor.example");
+						LVGraph.GetApp().OpenBrowser("http://www.vendor.example");
 						break;
 
 					case "RaltaLia.TechSupport":
-						((LVApp)LVGraph.GetApp()).OpenEmailClient("support@vendor.example", null, null, "", "");
+						LVGraph.GetApp().OpenEmailClient("support@vendor.example", null, null, "", "");
 						break;
 
 					default:
@@ -722,7 +722,7 @@ namespace RaltaLia.Instruments.LVGraph
 
 			catch(Exception ex)
 			{
-				MessageBox.Show(ex.Message, RaltaLia.Instruments.LVGraph.Resources.Translation.Strings.LKEY_155);
+				MessageBox.Show(ex.Message, Strings.LKEY_155);
 			}
 		}
 
@@ -784,22 +784,22 @@ namespace RaltaLia.Instruments.LVGraph
 			// height.
 			bannerHeight = (int) e.Graphics.MeasureString(banner, imageFont).Height;
 			e.Graphics.DrawString(banner, imageFont, brush, 
-				(float) rect.Width - e.Graphics.MeasureString(banner, imageFont).Width, 
-				(float) bannerHeight);
+				rect.Width - e.Graphics.MeasureString(banner, imageFont).Width, 
+				bannerHeight);
 
 			// Prints the graph.
-			float graphContentHeight = rect.Height - ((int)bannerHeight);
+			float graphContentHeight = rect.Height - bannerHeight;
 			float graphContentWidth = rect.Width;				
 
 			GraphicsContainer container = e.Graphics.BeginContainer();
 
 			// The graph area starts 20 units below the banner and keeps the margin rectangle's
 			// width; the clip keeps the graph drawing off the banner.
-			Region clip = new Region(new RectangleF((int)rect.Left, (float)((int)rect.Top + bannerHeight + 20), (int)graphContentWidth, (int)graphContentHeight));
+			Region clip = new Region(new RectangleF((int)rect.Left, (int)rect.Top + bannerHeight + 20, (int)graphContentWidth, (int)graphContentHeight));
 			e.Graphics.Clip = clip;
 			// Moves the origin so the graph panel can draw from (0,0); the extra 50 shifts it
 			// right of the visible clip's left edge.
-			e.Graphics.TranslateTransform(e.Graphics.VisibleClipBounds.Left + 50, (float)(rect.Top + bannerHeight + 20));
+			e.Graphics.TranslateTransform(e.Graphics.VisibleClipBounds.Left + 50, rect.Top + bannerHeight + 20);
 			if(this.printMethods != null)
 			{
 				// Runs the current print step through Invoke so the panel draws on the form's
