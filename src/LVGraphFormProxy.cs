@@ -70,18 +70,18 @@ namespace RaltaLia.Instruments.LVGraph
 			mInstrumentMainForm.Activate();
 		}
 
-        public delegate void AddGraphSettingThreadSafe(ArrayList settings,
+        public delegate void AddGraphSettingThreadSafe(ArrayList variables,
             ArrayList units);
-        public void AddGraphSetting(ArrayList setting, ArrayList units)
+        public void AddGraphSetting(ArrayList variables, ArrayList units)
         {
             if (mInstrumentMainForm.InvokeRequired)
             {
                 mInstrumentMainForm.Invoke(new AddGraphSettingThreadSafe(AddGraphSetting),
-                    new Object[]{setting, units});
+                    new Object[]{variables, units});
             }
             else
             {
-                ((LVGraphModuleForm)mInstrumentMainForm).AddGraphSetting(setting, units);
+                ((LVGraphModuleForm)mInstrumentMainForm).AddGraphSetting(variables, units);
             }
         }
 

@@ -29,14 +29,14 @@ namespace RaltaLia.Instruments.LVGraph
 		private MenuItem fileMenuPrint;
 		private MenuItem fileMenuPrintPreview;
 		private MenuItem fileMenuPrintSetup;
-		private MenuItem menuItem11;
+		private MenuItem fileMenuSeparator;
 		private MenuItem fileMenuClose;
 		private MenuItem viewMenu;
 		private MenuItem viewMenuToolbar;
 		private MenuItem viewMenuSettings;
 		private MenuItem helpMenu;
-		private MenuItem helpMenucontentandIndex;
-		private MenuItem menuItem39;
+		private MenuItem helpMenuContentAndIndex;
+		private MenuItem helpMenuSeparator;
 		private MenuItem helpMenuAbout;
 		private MenuItem raltaliaMenu;
 		private MenuItem raltaliaMenuWeb;
@@ -165,11 +165,11 @@ namespace RaltaLia.Instruments.LVGraph
 		/// <summary>
 		/// AddGraphSetting
 		/// </summary>
-		public void AddGraphSetting(ArrayList setting, ArrayList units)
+		public void AddGraphSetting(ArrayList variables, ArrayList units)
 		{
 			// The variable list goes to the settings panel, and the units go to the graph panel
 			// after it is told a setting was added.
-			settingsPanel.SetVariableList(setting);
+			settingsPanel.SetVariableList(variables);
 			graphGraphicPanel.AddGraphSetting();
 			graphGraphicPanel.AddGraphUnits(units);
 		}
@@ -245,14 +245,14 @@ namespace RaltaLia.Instruments.LVGraph
 		protected override void Initialize()
 		{		
 			// Resources types, used for language translation.	
-			Type formType = typeof(Strings);
+			Type stringsType = typeof(Strings);
 
 			// Creates a new settings panel.
 			settingsPanel = new LVGraphSettingsPanel();
 			// Translation key for the settings panel title.
 			this.languageProvider.SetTranslationID(settingsPanel, "LKEY_175");
 			// Set the title of the panel.
-			LVThreadSafe.SetPropertyFromResKey(this.settingsPanel, formType, "LKEY_175", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this.settingsPanel, stringsType, "LKEY_175", "Text", null);
 					
 			// The settings panel may float or dock on any side, but never as a document; the graph
 			// panel holds the document area.
@@ -323,14 +323,14 @@ namespace RaltaLia.Instruments.LVGraph
 			this.fileMenuPrint = new MenuItem();
 			this.fileMenuPrintPreview = new MenuItem();
 			this.fileMenuPrintSetup = new MenuItem();
-			this.menuItem11 = new MenuItem();
+			this.fileMenuSeparator = new MenuItem();
 			this.fileMenuClose = new MenuItem();
 			this.viewMenu = new MenuItem();
 			this.viewMenuToolbar = new MenuItem();
 			this.viewMenuSettings = new MenuItem();
 			this.helpMenu = new MenuItem();
-			this.helpMenucontentandIndex = new MenuItem();
-			this.menuItem39 = new MenuItem();
+			this.helpMenuContentAndIndex = new MenuItem();
+			this.helpMenuSeparator = new MenuItem();
 			this.helpMenuAbout = new MenuItem();
 			this.raltaliaMenuWeb = new MenuItem();
 			this.raltaLiaMenuWebHome = new MenuItem();
@@ -354,7 +354,7 @@ namespace RaltaLia.Instruments.LVGraph
 			this.fileMenu.Index = 0;
 			this.fileMenu.MenuItems.AddRange(
 				new MenuItem[] {this.fileMenuPrint, this.fileMenuPrintPreview, this.fileMenuPrintSetup,
-								this.menuItem11, this.fileMenuClose});
+								this.fileMenuSeparator, this.fileMenuClose});
 
 			this.fileMenu.Text = "File";
 			this.languageProvider.SetTranslationID(this.fileMenu, "LKEY_130");
@@ -378,8 +378,8 @@ namespace RaltaLia.Instruments.LVGraph
 			this.fileMenuPrintSetup.Text = "Print Setup";
 			this.languageProvider.SetTranslationID(this.fileMenuPrintSetup, "LKEY_133");
 
-			this.menuItem11.Index = 3;
-			this.menuItem11.Text = "-";
+			this.fileMenuSeparator.Index = 3;
+			this.fileMenuSeparator.Text = "-";
 
 			this.idProvider.SetId(this.fileMenuClose, "File.Close");
 
@@ -407,18 +407,18 @@ namespace RaltaLia.Instruments.LVGraph
 			
 			this.helpMenu.Index = 3;
 			this.helpMenu.MenuItems.AddRange(
-				new MenuItem[] {this.helpMenucontentandIndex, this.menuItem39, this.helpMenuAbout});
+				new MenuItem[] {this.helpMenuContentAndIndex, this.helpMenuSeparator, this.helpMenuAbout});
 			this.helpMenu.Text = "Help";
 			this.languageProvider.SetTranslationID(this.helpMenu, "LKEY_138");
 
-			this.idProvider.SetId(this.helpMenucontentandIndex, "Help.Contents");
+			this.idProvider.SetId(this.helpMenuContentAndIndex, "Help.Contents");
 
-			this.helpMenucontentandIndex.Index = 0;
-			this.helpMenucontentandIndex.Text = "Content and Index";
-			this.languageProvider.SetTranslationID(this.helpMenucontentandIndex, "LKEY_139");
+			this.helpMenuContentAndIndex.Index = 0;
+			this.helpMenuContentAndIndex.Text = "Content and Index";
+			this.languageProvider.SetTranslationID(this.helpMenuContentAndIndex, "LKEY_139");
 
-			this.menuItem39.Index = 1;
-			this.menuItem39.Text = "-";
+			this.helpMenuSeparator.Index = 1;
+			this.helpMenuSeparator.Text = "-";
 			
 			this.idProvider.SetId(this.helpMenuAbout, "Help.About");
 

@@ -51,14 +51,14 @@ namespace RaltaLia.Instruments.LVGraph
 		public override void OnTranslate(object sender, System.EventArgs e)
 		{
 			base.OnTranslate(sender, e);
-			Type resManager = typeof(RaltaLia.Instruments.LVGraph.Resources.Translation.Strings);
+			Type stringsType = typeof(RaltaLia.Instruments.LVGraph.Resources.Translation.Strings);
 
-			LVThreadSafe.SetPropertyFromResKey(this.labelXAxis, resManager, "LKEY_171", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(this.labelYAxis, resManager, "LKEY_172", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(this.labelTitle, resManager, "LKEY_170", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(this.buttonOK, resManager, "LKEY_173", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(this.buttonCancel, resManager, "LKEY_174", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(this, resManager, "LKEY_169", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this.labelXAxis, stringsType, "LKEY_171", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this.labelYAxis, stringsType, "LKEY_172", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this.labelTitle, stringsType, "LKEY_170", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this.buttonOK, stringsType, "LKEY_173", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this.buttonCancel, stringsType, "LKEY_174", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this, stringsType, "LKEY_169", "Text", null);
 		}
 		#endregion
 

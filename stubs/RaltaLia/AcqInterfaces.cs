@@ -32,7 +32,7 @@ namespace RaltaLia
 
 	public interface IGraphProxy
 	{
-		void AddGraphSetting(ArrayList settings, ArrayList units);
+		void AddGraphSetting(ArrayList variables, ArrayList units);
 		void AddGraphData(ArrayList data);
 	}
 }
