@@ -923,36 +923,36 @@ namespace RaltaLia.Instruments.LVGraph
 			}
 			else
 			{
-				PointF[] ptMin1 = new PointF[3];
-				PointF[] ptMax1 = new PointF[3];
-				ptMax1[0] = GetTraceMax(this.traces[0]);
-				ptMin1[0] = GetTraceMin(this.traces[0]);
-				ptMax1[1] = GetTraceMax(this.traces[1]);
-				ptMin1[1] = GetTraceMin(this.traces[1]);
-				ptMax1[2] = GetTraceMax(this.traces[2]);
-				ptMin1[2] = GetTraceMin(this.traces[2]);
+				PointF[] ptMinTraces = new PointF[3];
+				PointF[] ptMaxTraces = new PointF[3];
+				ptMaxTraces[0] = GetTraceMax(this.traces[0]);
+				ptMinTraces[0] = GetTraceMin(this.traces[0]);
+				ptMaxTraces[1] = GetTraceMax(this.traces[1]);
+				ptMinTraces[1] = GetTraceMin(this.traces[1]);
+				ptMaxTraces[2] = GetTraceMax(this.traces[2]);
+				ptMinTraces[2] = GetTraceMin(this.traces[2]);
 				
 				// Seeded from trace 1 and widened by traces 2 and 3. Because empty traces report
 				// infinities, they never narrow the bounds of a filled trace.
-				ptMin = ptMin1[0];
-				ptMax = ptMax1[0];
-				for (int i = 1; i < ptMin1.Length; ++i)
+				ptMin = ptMinTraces[0];
+				ptMax = ptMaxTraces[0];
+				for (int i = 1; i < ptMinTraces.Length; ++i)
 				{
-					if (ptMin1[i].X < ptMin.X)
+					if (ptMinTraces[i].X < ptMin.X)
 					{
-						ptMin.X = ptMin1[i].X;
+						ptMin.X = ptMinTraces[i].X;
 					}
-					if (ptMin1[i].Y < ptMin.Y)
+					if (ptMinTraces[i].Y < ptMin.Y)
 					{
-						ptMin.Y = ptMin1[i].Y;
+						ptMin.Y = ptMinTraces[i].Y;
 					}
-					if (ptMax1[i].X > ptMax.X)
+					if (ptMaxTraces[i].X > ptMax.X)
 					{
-						ptMax.X = ptMax1[i].X;
+						ptMax.X = ptMaxTraces[i].X;
 					}
-					if (ptMax1[i].Y > ptMax.Y)
+					if (ptMaxTraces[i].Y > ptMax.Y)
 					{
-						ptMax.Y = ptMax1[i].Y;
+						ptMax.Y = ptMaxTraces[i].Y;
 					}
 				}
 			}
