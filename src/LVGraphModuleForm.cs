@@ -576,7 +576,7 @@ namespace RaltaLia.Instruments.LVGraph
 		}
 
 		/// <summary>
-		/// Called when  acontext menu item is clicked.
+		/// Called when a context menu item is clicked.
 		/// </summary>
 		private void OnContextMenuItemClick(object sender, System.EventArgs e)
 		{
